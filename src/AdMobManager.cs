@@ -181,6 +181,7 @@ public class AdMobManager : MonoBehaviour
 			// before a load add the handler once.
 			if(IsLoadedNull) {
 				rewardBasedVideo.OnAdLoaded += this.ShowRewardBasedVideo;
+				rewardBasedVideo.OnAdFailedToLoad += this.ShowRewardBasedVideo;
 			}
 			IsLoadedNull = false;
 			LoadRewardBasedVideo();
@@ -197,6 +198,7 @@ public class AdMobManager : MonoBehaviour
 		// Detach after one show attempt so a later background load does not pop the ad unprompted.
 		if(!IsLoadedNull) {
 			rewardBasedVideo.OnAdLoaded -= this.ShowRewardBasedVideo;
+			rewardBasedVideo.OnAdFailedToLoad -= this.ShowRewardBasedVideo;
 			IsLoadedNull = true;
 		}
 	}

@@ -152,6 +152,7 @@ public class GameManager : MonoBehaviour {
 		GameService = GameObject.Find("GameServiceManager").GetComponent<GameServiceManager>();
 
 		log = GameObject.Find("Canvas/log");
+		ModifyWindow = GameObject.Find("Modify");
 
 		GamePlayerDataLoad();
 		UIScript.Init(gameData.Sdata[gameData.Stage].BestScore,gameData.Coin, SkinName, gameData.Skins, 
@@ -176,6 +177,7 @@ public class GameManager : MonoBehaviour {
 	}
 	public void OpenModifyWindow(){
 		GameObject.Find("Canvas").gameObject.SetActive(false);
+		ModifyWindow.SetActive(true);
 	}
 	public void GetCoinForTest(){
 		CoinChange(100000000);

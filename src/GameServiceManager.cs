@@ -153,6 +153,7 @@ public class GameServiceManager : MonoBehaviour {
 
 
         SavedGameMetadataUpdate updatedMetadata = builder.Build();
+        savedGameClient.CommitUpdate(game, updatedMetadata, savedData, OnSavedGameWritten);
     }
     static void OnSavedGameWritten(SavedGameRequestStatus status, ISavedGameMetadata game)
     {

@@ -59,6 +59,11 @@ public class InGameModifyValues : MonoBehaviour {
 
         ChangeTap(0);
 
+        if (File.Exists(Application.persistentDataPath + "/modify.json"))
+        {
+            LoadFile();
+            SaveData();
+        }
         Refresh();
     }
 

@@ -1,0 +1,70 @@
+using System;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+// The game keeps its state in statics, as Unity scripts do, so the tests run one at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+// A start of the game through the example, as the player runs it, in a data folder of its own.
+public class Game : IDisposable
+{
+    public readonly string Data = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
+    readonly StringWriter output = new StringWriter();
+    int read;
+
+    public Player Player { get; private set; }
+
+    public Game() => Start();
+
+    // A start in the same data folder, as after the app was closed.
+    public void Start()
+    {
+        Player = new Player(Data, output);
+        UnityEngine.Random.InitState(7);
+    }
+
+    // Starts and waits for the menu; a first start shows How to play, which is closed.
+    public Game Menu()
+    {
+        Run("wait 2.5");
+        if (Visible("Canvas/dHowToPlay")) Run("click Canvas/dHowToPlay/bClose");
+        return this;
+    }
+
+    public Game Run(params string[] commands)
+    {
+        foreach (string command in commands) Player.Run(command);
+        return this;
+    }
+
+    // What was printed since the last call.
+    public string Log()
+    {
+        string all = output.ToString(), since = all.Substring(read);
+        read = all.Length;
+        return since;
+    }
+
+    public string Screen()
+    {
+        Log();
+        Player.Show();
+        return Log();
+    }
+
+    public static bool Visible(string path) => GameObject.Find(path) != null;
+
+    public static T Find<T>(string path) => GameObject.Find(path).GetComponent<T>();
+
+    public static string Text(string path) => Find<UnityEngine.UI.Text>(path).text;
+
+    public static GameManager.StageData Stage(int stage = -1) => GameManager.gameData.Sdata[stage < 0 ? GameManager.gameData.Stage : stage];
+
+    public void Dispose()
+    {
+        Assert.Empty(StandIn.Errors.Select(e => e.ToString()));
+        Directory.Delete(Data, true);
+    }
+}
