@@ -18,6 +18,11 @@ public class RouletteCollectButton : MonoBehaviour
     /// </summary>
     public void Init(int coin)
     {
+        // Roulette calls this before activating the button, so Start may not have run yet.
+        if (t == null)
+        {
+            t = transform.Find("tCoin").GetComponent<Text>();
+        }
         string sCoin = string.Empty;
 
         if (coin >= 1000)

@@ -54,6 +54,22 @@ public class Game : IDisposable
         return Log();
     }
 
+    // bStart, the countdown, then each can tapped with a twentieth of its fuse left (EXPLOSIVE).
+    public Game Fly(int cans)
+    {
+        Run("click Canvas/bStart", "wait 2.98", "wait 1.44", "tap");
+        for (int i = 1; i < cans; i++) Run("wait 2.92", "tap");
+        return this;
+    }
+
+    // Each can tapped with about a third of its fuse left (SWEET), then the flight to its end.
+    public Game FlyShort(int cans)
+    {
+        Run("click Canvas/bStart", "wait 2.98");
+        for (int i = 0; i < cans; i++) Run("wait 1", "tap");
+        return Run("wait 15");
+    }
+
     public static bool Visible(string path) => GameObject.Find(path) != null;
 
     public static T Find<T>(string path) => GameObject.Find(path).GetComponent<T>();
@@ -64,7 +80,7 @@ public class Game : IDisposable
 
     public void Dispose()
     {
-        Assert.Empty(StandIn.Errors.Select(e => e.ToString()));
+        Assert.True(StandIn.Errors.Count == 0, string.Join("\n", StandIn.Errors));
         Directory.Delete(Data, true);
     }
 }
