@@ -22,6 +22,7 @@ public class JobTests
         Assert.Contains("Canvas/bUpgrade/PriceBox/Price: 100", screen);
         Assert.Contains("[button] Canvas/dHowToPlay/bClose", screen);
         Assert.False(Game.Visible("Canvas/LoadingImage"));
+        Assert.False(Game.Visible("Canvas/dReturnRewardCoin"));
     }
 
     [Fact]
@@ -45,7 +46,9 @@ public class JobTests
         Assert.Equal(score, PlayerPrefs.GetInt("BestScore0"));
         Assert.Equal(1, PlayerPrefs.GetInt("PlayCount"));
         game.Run("click Canvas/bReset").FlyShort(5).Run("click Canvas/bReset").FlyShort(5);
-        Assert.Contains("[button] Canvas/bRewardCoin", game.Screen());
+        screen = game.Screen();
+        Assert.Contains("[button] Canvas/bRewardCoin", screen);
+        Assert.Contains("Canvas/tGameFinished: BACK ON THE GROUND", screen);
     }
 
     [Fact]

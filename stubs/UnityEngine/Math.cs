@@ -143,7 +143,7 @@ namespace UnityEngine
 
         public static int Range(int min, int max) => max <= min ? min : random.Next(min, max);
 
-        public static float Range(float min, float max) => min + (float)random.NextDouble() * (max - min);
+        public static float Range(float min, float max) => min + random.Next(0, 0x1000001) / (float)0x1000000 * (max - min);
 
         public static Vector2 insideUnitCircle
         {
