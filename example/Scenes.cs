@@ -80,13 +80,8 @@ public static class Scenes
 
     static void BuildMain()
     {
+        // Built last; the buttons call it once it is there.
         GameManager gm = null;
-        UIManager ui = null;
-        PlayingManager pm = null;
-        InAppPurchase iap = null;
-        GameServiceManager services = null;
-        InGameModifyValues modify = null;
-        Roulette roulette = null;
 
         // Every AudioClip field gets a blank clip named after it, every list of clips three.
         SoundManager sound = Add<SoundManager>(Make(null, "SoundManager", typeof(AudioSource)), "");
@@ -99,7 +94,7 @@ public static class Scenes
             field.SetValue(sound, Enumerable.Range(1, 3).Select(i => Clip(field.Name + i)).ToList());
         }
 
-        pm = Add<PlayingManager>(null, "PlayingManager");
+        PlayingManager pm = Add<PlayingManager>(null, "PlayingManager");
         Make(pm.gameObject, "BestLine", typeof(TrailRenderer), typeof(BestLineAnimation));
         Make(Make(null, "Smoke", typeof(ParticleSystem), typeof(AudioSource)), "Dusts");
         Make(null, "TrashManager", typeof(TrashManager));
@@ -135,19 +130,19 @@ public static class Scenes
             Ranks(("NEWBIE", 0, 10), ("HELPER", 10, 20), ("BAKER", 50, 50), ("CHEF", 100, 100), ("CANDY KING", 200, 200)),
             Ranks(("NEWBIE", 0, 20), ("HELPER", 10, 40), ("BAKER", 50, 100), ("CHEF", 100, 200), ("CANDY KING", 200, 400)),
         });
-        services = Add<GameServiceManager>(null, "GameServiceManager");
+        GameServiceManager services = Add<GameServiceManager>(null, "GameServiceManager");
         Add<PushManager>(null, "PushManager", p =>
         {
             p.Hours = new List<int> { 2, 3, 24 };
             p.Titles = new List<string> { "THE ROCKET IS READY", "THE ELVES MISS YOU" };
             p.Messages = new List<string> { "Come back and launch!", "Your sugar is waiting." };
         });
-        iap = Add<InAppPurchase>(null, "InAppPurchase");
+        InAppPurchase iap = Add<InAppPurchase>(null, "InAppPurchase");
         Make(null, "ParticleCamera", typeof(Camera));
 
         // The tuning panel is drawn under Canvas: hiding Canvas shows it.
         GameObject panel = new GameObject("Modify", typeof(RectTransform), typeof(InGameModifyValues));
-        modify = panel.GetComponent<InGameModifyValues>();
+        InGameModifyValues modify = panel.GetComponent<InGameModifyValues>();
         string[] game = { "f1StageScore", "f2StageScore", "fExplosive", "fSparkling", "fSuper", "fSweet", "fPop", "fSpinMaximunSpeed", "fSpinMultiple" };
         string[] camera = { "fCameraType", "fCameraExplosive", "fCameraSparkling", "fCameraSuper", "fCameraWatingTime", "fCameraSmoothTime" };
         foreach (string name in game.Select(n => "Game/" + n).Concat(camera.Select(n => "Camera/" + n)).Concat(Enumerable.Range(1, 18).Select(i => "RocketBurning/f" + i)))
@@ -167,7 +162,7 @@ public static class Scenes
         Click(panel, "bReset", () => modify.ResetValues());
 
         GameObject canvas = new GameObject("Canvas", typeof(RectTransform), typeof(UIManager));
-        ui = canvas.GetComponent<UIManager>();
+        UIManager ui = canvas.GetComponent<UIManager>();
         ui.RankDisplayData = new[] { ("EXPLOSIVE!!!", Rgb(1, 0.3f, 0.2f)), ("SPARKLING!!", Rgb(1, 0.6f, 0.2f)), ("SUPER!", Rgb(1, 0.9f, 0.3f)), ("SWEET", Rgb(0.5f, 0.9f, 0.5f)), ("POP", Rgb(0.6f, 0.8f, 1)) }
             .Select(r => new UIManager.RankData { Name = r.Item1, Background = r.Item2, TextColor = Rgb(1, 1, 1) }).ToArray();
         Label(canvas, "LoadingImage", "LOADING").tag = "UIs";
@@ -274,7 +269,7 @@ public static class Scenes
         Click(vending, "bClose", () => ui.CloseVending());
 
         GameObject wheel = Make(canvas, "Roulette", typeof(Roulette));
-        roulette = wheel.GetComponent<Roulette>();
+        Roulette roulette = wheel.GetComponent<Roulette>();
         // Coin tables: four for stage 0's upgrades, then one for each of stage 1's.
         roulette.Coins = Enumerable.Range(1, 18).Select(r => new Roulette.CoinData { Data = new List<int> { 1000 * r, 500 * r, 200 * r, 100 * r } }).ToList();
         foreach (string ring in new[] { "Point", "Multiple" })

@@ -144,7 +144,7 @@ public class JobTests
         PlayerPrefs.SetInt("Coin", 1000);
         PlayerPrefs.SetInt("PlanetPopulation0", 9);
         PlayerPrefs.SetInt("BestScore0", 99999);
-        game.Menu().Run("click Canvas/dExplainFairy/bClose", "click Canvas/bAddFairy");
+        game.Menu().Run("click Canvas/bAddFairy");
         Assert.Equal(2, Game.Stage().LoadedFairies);
         Assert.Equal(999, GameManager.gameData.Coin);
         Assert.Equal("2", Game.Text("Canvas/iLoadedFairies/tLoadedFairiesCount"));
