@@ -72,23 +72,37 @@ namespace GoogleMobileAds.Api
         public void Destroy() => Debug.Log("[Ads] banner destroyed");
     }
 
-    public class InterstitialAd
+    // What the two full-screen ads share: a load that ends on a later frame in OnAdLoaded or
+    // OnAdFailedToLoad. A destroyed ad raises nothing more.
+    public abstract class FullScreenAd
+    {
+        protected bool loaded, destroyed;
+
+        public event EventHandler<EventArgs> OnAdLoaded;
+        public event EventHandler<AdFailedToLoadEventArgs> OnAdFailedToLoad;
+
+        protected void Load(string what) => MobileAds.Load(what, () =>
+        {
+            if (destroyed) return;
+            loaded = true;
+            OnAdLoaded?.Invoke(this, EventArgs.Empty);
+        }, e =>
+        {
+            if (!destroyed) OnAdFailedToLoad?.Invoke(this, e);
+        });
+
+        public bool IsLoaded() => loaded;
+    }
+
+    public class InterstitialAd : FullScreenAd
     {
         readonly string unitId;
-        bool loaded;
 
         public InterstitialAd(string adUnitId) => unitId = adUnitId;
 
-        public event EventHandler<EventArgs> OnAdLoaded, OnAdClosed;
-        public event EventHandler<AdFailedToLoadEventArgs> OnAdFailedToLoad;
+        public event EventHandler<EventArgs> OnAdClosed;
 
-        public void LoadAd(AdRequest request) => MobileAds.Load("interstitial " + unitId, () =>
-        {
-            loaded = true;
-            OnAdLoaded?.Invoke(this, EventArgs.Empty);
-        }, e => OnAdFailedToLoad?.Invoke(this, e));
-
-        public bool IsLoaded() => loaded;
+        public void LoadAd(AdRequest request) => Load("interstitial " + unitId);
 
         // The player closes it on the next frame.
         public void Show()
@@ -102,27 +116,19 @@ namespace GoogleMobileAds.Api
             });
         }
 
-        public void Destroy() => OnAdLoaded = OnAdClosed = null;
+        public void Destroy() => destroyed = true;
     }
 
-    public class RewardBasedVideoAd
+    public class RewardBasedVideoAd : FullScreenAd
     {
         static RewardBasedVideoAd instance = new RewardBasedVideoAd();
-        bool loaded;
 
         public static RewardBasedVideoAd Instance => instance;
 
-        public event EventHandler<EventArgs> OnAdLoaded, OnAdOpening, OnAdClosed;
-        public event EventHandler<AdFailedToLoadEventArgs> OnAdFailedToLoad;
+        public event EventHandler<EventArgs> OnAdOpening, OnAdClosed;
         public event EventHandler<Reward> OnAdRewarded;
 
-        public void LoadAd(AdRequest request, string adUnitId) => MobileAds.Load("reward video " + adUnitId, () =>
-        {
-            loaded = true;
-            OnAdLoaded?.Invoke(this, EventArgs.Empty);
-        }, e => OnAdFailedToLoad?.Invoke(this, e));
-
-        public bool IsLoaded() => loaded;
+        public void LoadAd(AdRequest request, string adUnitId) => Load("reward video " + adUnitId);
 
         // It opens on the next frame and is watched to the end on the one after; a shown ad has
         // to be loaded again.
