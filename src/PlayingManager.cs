@@ -88,6 +88,7 @@ public class PlayingManager : MonoBehaviour
             UIScript.SetScore(Score);
             if (IsPlaying)
             {
+                IsGamePause = Time.timeScale == 0f;
                 // Touched makes a held touch count as a single tap until every finger lifts. Space
                 // taps on each key-down, and neither input taps while paused.
                 if ((!IsGamePause)&&((Input.touchCount>0 && !Touched)||Input.GetKeyDown(KeyCode.Space)))

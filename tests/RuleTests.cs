@@ -21,6 +21,16 @@ public class RuleTests
     }
 
     [Fact]
+    public void TapsWaitWhileThePauseLasts()
+    {
+        using var game = new Game().Menu();
+        game.Run("click Canvas/bStart", "wait 2.98", "wait 1", "key Escape", "tap", "key Space");
+        Assert.False(Game.Visible("Canvas/iRank"));
+        game.Run("click Canvas/Pause/bContinue", "tap");
+        Assert.Equal("SWEET", Game.Text("Canvas/iRank/tRank"));
+    }
+
+    [Fact]
     public void TheFirstCanBurnsTheBottomCansTunedFuseOnceTheRocketIsRebuilt()
     {
         using var game = new Game().Menu();
