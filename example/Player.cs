@@ -59,7 +59,7 @@ public class Player
     void Frame(Action input)
     {
         if (StandIn.HasQuit) return;
-        input();
+        StandIn.Guard(input);
         StandIn.Step();
         Input.Touches.Clear();
         Input.KeysDown.Clear();

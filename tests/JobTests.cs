@@ -389,5 +389,7 @@ public class JobTests
         game.Run("click Canvas/dSettingPopup/bEraseData", "wait 2.5");
         Assert.Equal("0", Game.Text("Canvas/Coins/tCoin"));
         Assert.True(Game.Visible("Canvas/dHowToPlay"));
+        game.Run("click Canvas/bSetting", "click Canvas/dSettingPopup/bNoAD");
+        Assert.Equal("BuyNoAD", Game.Text("Canvas/log"));
     }
 }

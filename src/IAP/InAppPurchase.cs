@@ -22,9 +22,9 @@ namespace IAP
         void Start()
         {
             // IAP초기화 하지 못하면 최상위 시스템 인터페이스를 못 잡아내기 때문에 아마 실패일 것.
+            log = GameObject.Find("Canvas/log").GetComponent<Text>();
             if (m_StoreController == null)
             {
-                log = GameObject.Find("Canvas/log").GetComponent<Text>();
                 InitializePurchasing();
             }
         }

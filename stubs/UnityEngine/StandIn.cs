@@ -322,7 +322,8 @@ namespace UnityEngine
             if (method != null) Guard(() => method.Invoke(behaviour, args));
         }
 
-        static void Guard(Action action)
+        // Runs a script's code as Unity does: an exception is logged, and the frame goes on.
+        public static void Guard(Action action)
         {
             try
             {
