@@ -185,11 +185,12 @@ public class RuleTests
         using var game = new Game();
         PlayerPrefs.SetInt("PlayCount", 6);
         game.Menu();
-        foreach (var (left, text) in new[] { (3605, "1H 0M 5S"), (65, "1M 5S"), (5, "5S") })
+        // The clock may tick a second between setting the time and opening the wheel.
+        foreach (var (left, text, later) in new[] { (3605, "1H 0M 5S", "1H 0M 4S"), (65, "1M 5S", "1M 4S"), (5, "5S", "4S") })
         {
             PlayerPrefs.SetInt("RouletteTime", GameManager.GetNowTime() - Roulette.FreeTime + left);
             game.Run("click Canvas/bRoulette");
-            Assert.Equal(text, Game.Text("Canvas/Roulette/InactiveSpin/tTimer"));
+            Assert.Contains(Game.Text("Canvas/Roulette/InactiveSpin/tTimer"), new[] { text, later });
             game.Run("click Canvas/Roulette/bClose");
         }
     }
