@@ -50,7 +50,7 @@ public class Player
         }
     }
 
-    public void Wait(float seconds)
+    void Wait(float seconds)
     {
         for (int i = (int)Math.Round(seconds / StandIn.FrameTime); i > 0 && !StandIn.HasQuit; i--) StandIn.Step();
     }
