@@ -70,11 +70,7 @@ namespace UnityEngine
 
         public static void LoadScene(string name)
         {
-            foreach (GameObject root in Roots().ToList())
-            {
-                if (root.activeInHierarchy) Deactivate(root);
-                Kill(root);
-            }
+            foreach (GameObject root in Roots().ToList()) DestroyNow(root);
             Objects.Clear();
             Behaviours.Clear();
             startQueue.Clear();
@@ -140,12 +136,7 @@ namespace UnityEngine
             {
                 var queue = destroyQueue.ToList();
                 destroyQueue.Clear();
-                foreach (GameObject target in queue.Where(g => !g.destroyed))
-                {
-                    if (target.activeInHierarchy) Deactivate(target);
-                    Kill(target);
-                    target.transform.parent?.children.Remove(target.transform);
-                }
+                foreach (GameObject target in queue.Where(g => !g.destroyed)) DestroyNow(target);
             }
             Objects.RemoveAll(g => g.destroyed);
             Behaviours.RemoveAll(b => b.IsDead);
@@ -163,7 +154,7 @@ namespace UnityEngine
             }
             if (quitRequested && !HasQuit)
             {
-                foreach (MonoBehaviour behaviour in Behaviours.Where(b => b.isOn).ToList()) Send(behaviour, "OnApplicationQuit");
+                Broadcast("OnApplicationQuit");
                 PlayerPrefs.Save();
                 HasQuit = true;
             }
@@ -172,9 +163,11 @@ namespace UnityEngine
         internal static void Quit() => quitRequested = true;
 
         // OnApplicationPause(bool) to every active script: the app goes to the background or comes back.
-        public static void Pause(bool pause)
+        public static void Pause(bool pause) => Broadcast("OnApplicationPause", pause);
+
+        static void Broadcast(string message, params object[] args)
         {
-            foreach (MonoBehaviour behaviour in Behaviours.Where(b => b.isOn).ToList()) Send(behaviour, "OnApplicationPause", pause);
+            foreach (MonoBehaviour behaviour in Behaviours.Where(b => b.isOn).ToList()) Send(behaviour, message, args);
         }
 
         // Runs on a later frame, as a service's answer arrives; for the stand-ins of outside services.
@@ -182,9 +175,16 @@ namespace UnityEngine
 
         internal static void Destroy(Object target)
         {
-            if (target is Component component && !(target is Transform)) target = component.gameObject;
             if (target is GameObject gameObject) destroyQueue.Add(gameObject);
             else if (!(target is null)) target.destroyed = true;
+        }
+
+        // OnDisable and OnDestroy, and the object is gone from its parent.
+        static void DestroyNow(GameObject target)
+        {
+            if (target.activeInHierarchy) Deactivate(target);
+            Kill(target);
+            target.transform.parent?.children.Remove(target.transform);
         }
 
         static void Kill(GameObject target)
