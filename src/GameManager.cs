@@ -231,9 +231,11 @@ public class GameManager : MonoBehaviour {
 			gameData.GameData.NoAD = true;
 		}
 
-		// Writes back every loaded value, so defaults for missing keys become stored keys, and
-		// SavedTime is stamped.
+		// Writes back every loaded value, so defaults for missing keys become stored keys. The
+		// cloud save is weighed against the SavedTime loaded, not the stamp of this save.
+		int LoadedSavedTime = gameData.SavedTime;
 		GamePlayerDataSave();
+		gameData.SavedTime = LoadedSavedTime;
 
 	}
 

@@ -326,13 +326,17 @@ public class JobTests
         GameManager.UserData data = JsonUtility.FromJson<GameManager.UserData>(File.ReadAllText(saved));
         Assert.Equal(500, data.Coin);
 
+        // The local data was saved an hour ago: a saved game from two hours ago loses, one from half an hour ago wins.
         data.Coin = 4321;
-        data.SavedTime = GameManager.GetNowTime() + 1000;
-        File.WriteAllText(saved, JsonUtility.ToJson(data));
-        File.Delete(Path.Combine(game.Data, "PlayerPrefs.json"));
-        game.Start();
-        game.Menu();
-        Assert.Equal("4321", Game.Text("Canvas/Coins/tCoin"));
+        foreach (var (ago, coins) in new[] { (7200, "500"), (1800, "4321") })
+        {
+            data.SavedTime = GameManager.GetNowTime() - ago;
+            File.WriteAllText(saved, JsonUtility.ToJson(data));
+            game.Start();
+            PlayerPrefs.SetInt("SavedTime", GameManager.GetNowTime() - 3600);
+            game.Menu();
+            Assert.Equal(coins, Game.Text("Canvas/Coins/tCoin"));
+        }
     }
 
     [Fact]

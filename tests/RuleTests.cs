@@ -196,19 +196,6 @@ public class RuleTests
     }
 
     [Fact]
-    public void AnOlderCloudSaveKeepsTheLocalData()
-    {
-        using var game = new Game();
-        PlayerPrefs.SetInt("Coin", 500);
-        game.Menu().Run("quit");
-        string saved = Directory.GetFiles(Path.Combine(game.Data, "cloud")).Single();
-        File.WriteAllText(saved, File.ReadAllText(saved).Replace("\"Coin\":500", "\"Coin\":4321"));
-        game.Start();
-        game.Menu();
-        Assert.Equal(500, GameManager.gameData.Coin);
-    }
-
-    [Fact]
     public void ThePlanetShowsAtMostTwentyFairies()
     {
         using var game = new Game();
