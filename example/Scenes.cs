@@ -260,9 +260,10 @@ public static class Scenes
             v.RollingSpeedNomal = 1f;
             v.RollingSpeedTurbo = 10f;
             v.StoppingDelay = 2f;
-            ((RectTransform)v.transform).sizeDelta = new Vector2(1000, 200);
+            // The strip wraps every 2 * (width / 2 - 260), the 660 units of its 4 cans.
+            ((RectTransform)v.transform).sizeDelta = new Vector2(1180, 200);
         });
-        Click(vending, "GetButton", () => ui.ClickGetSkin());
+        Click(vending, "GetButton/InsideButton/Active", () => ui.ClickGetSkin());
         Label(vending, "GetButton/InsideButton/Active", "GET A SKIN 400");
         Label(vending, "GetButton/InsideButton/Inactive", "ALL SKINS OWNED");
         Label(vending, "GetButton/InsideButton/NoCoin", "400 SUGAR NEEDED");

@@ -226,16 +226,27 @@ public class JobTests
     public void Vending()
     {
         using var game = new Game();
-        PlayerPrefs.SetString("Skins", "11101");
-        PlayerPrefs.SetInt("Coin", 1000);
+        PlayerPrefs.SetString("Skins", "10001");
+        PlayerPrefs.SetInt("Coin", 300);
         game.Menu().Run("click Canvas/bSkinList", "click Canvas/sSkinList/bVending");
-        Assert.True(Game.Visible("Canvas/Vending/GetButton/InsideButton/Active"));
-        game.Run("click Canvas/Vending/GetButton");
-        Assert.Equal(600, GameManager.gameData.Coin);
-        game.Run("wait 6");
-        Assert.True(GameManager.gameData.Skins[3]);
-        Assert.Equal(3, Game.Stage().EquippedSkin);
-        Assert.False(Game.Visible("Canvas/Vending"));
+        Assert.DoesNotContain("[button] Canvas/Vending/GetButton", game.Screen());
+        game.Run("click Canvas/Vending/bClose");
+        GameManager manager = Game.Find<GameManager>("GameManager");
+        manager.CoinChange(900);
+        // The three skins left fill three of the strip's four slots, so one sits in slot 0 or 1.
+        for (int draws = 1; draws <= 3; draws++)
+        {
+            bool[] owned = (bool[])GameManager.gameData.Skins.Clone();
+            game.Run("click Canvas/sSkinList/bVending", "click Canvas/Vending/GetButton/InsideButton/Active", "wait 4");
+            Assert.Equal(1200 - 400 * draws, GameManager.gameData.Coin);
+            int drawn = Enumerable.Range(0, owned.Length).Single(s => GameManager.gameData.Skins[s] != owned[s]);
+            Transform strip = GameObject.Find("Canvas/Vending/Display/Skins/RollingBox").transform;
+            Transform centre = strip.Cast<Transform>().OrderBy(can => Mathf.Abs(strip.localPosition.x + can.localPosition.x)).First();
+            Assert.Equal(manager.GetSkinList()[drawn], centre.name);
+            game.Run("wait 2");
+            Assert.Equal(drawn, Game.Stage().EquippedSkin);
+            Assert.False(Game.Visible("Canvas/Vending"));
+        }
         Assert.Contains("ACHIEVEMENT_ID_STYLE", game.Log());
     }
 
