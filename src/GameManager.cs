@@ -397,6 +397,7 @@ public class GameManager : MonoBehaviour {
 			BGScript.RandomChangeBG();
 			UIScript.ChangeStage(gameData.Stage);
 			BGScript.StageChange(gameData.Stage);
+			PlanetScript.ChangePlanet(gameData.Stage);
 			SetUpgradeButton();
 			PlanetScript.Init(gameData.Sdata[gameData.Stage].PlanetPopulation);
 			UIScript.SetPlanetFairies(gameData.Sdata[gameData.Stage].PlanetPopulation);
@@ -643,6 +644,7 @@ public class GameManager : MonoBehaviour {
 			}
 		}
 		UIScript.SetFairy(Count,gameData.Coin,gameData.Sdata[0].UpgradeCount);
+		SetUpgradeButton();
 	}
 	public void LoadFairy(int Count, bool IsItInit){
 		// On restart, the current fairy count is reloaded without charging coins.

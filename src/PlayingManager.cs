@@ -165,8 +165,8 @@ public class PlayingManager : MonoBehaviour
         Score = 0;
         TopPosY_Start = RocketTopScript.transform.position.y;
         ReadyToPlay = true;
-        InitFairy();
         UIScript.GameReady();
+        InitFairy();
         RankScript.Init(GameSciprt.GetStage(), GameSciprt.getFairiesCount());
 
         StopBestLine();

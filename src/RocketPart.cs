@@ -16,6 +16,8 @@ public class RocketPart : MonoBehaviour
     /// </summary>
     public static float[,,] RocketBurningTimeByUpgrade = DefaultBurningTimes();
 
+    private int UpgradeCount;
+    private int Index;
     private float BurningTime;
     private float LeftTime;
     private bool IsBurning;
@@ -43,7 +45,8 @@ public class RocketPart : MonoBehaviour
     public void Init(string SkinName, int UpgradeCount, int Index, float Height)
     {
         Rocket = transform.parent.GetComponent<RocketManager>();
-        BurningTime = RocketBurningTimeByUpgrade[GameManager.gameData.Stage, UpgradeCount, Index];
+        this.UpgradeCount = UpgradeCount;
+        this.Index = Index;
         IsBurning = false;
         transform.localPosition = new Vector3(0f, Height + GetSizeY() / 2f, 0f);
         ApplySkin(SkinName);
@@ -54,8 +57,12 @@ public class RocketPart : MonoBehaviour
         return SizeY;
     }
 
+    /// <summary>
+    /// The fuse is read when lit, so an edit in the tuning panel is in force from the next round.
+    /// </summary>
     public void StartBurning()
     {
+        BurningTime = RocketBurningTimeByUpgrade[GameManager.gameData.Stage, UpgradeCount, Index];
         LeftTime = BurningTime;
         IsBurning = true;
     }

@@ -13,7 +13,7 @@ public class UICoin : MonoBehaviour
     private int _MyCoin;
     private int _AddCoin;
     private int _MyCoinTemp;
-    private int AddCoinsPerSec = 300;
+    private float AddCoinsPerSec = 300;
     private float _CoinTemp;
     [Tooltip("코인이 추가되기 전 지연시간")]
     public float Delay = 1.0f;
@@ -105,9 +105,9 @@ public class UICoin : MonoBehaviour
             UsedDelay = 0;
             Display_Coins(_MyCoin);
         }
-        // IsMinus makes the rate positive for either sign; a TimePerCoins of zero would divide by
-        // zero.
-        AddCoinsPerSec = (int)((_AddCoin * IsMinus) / TimePerCoins);
+        // The whole pending amount, any remainder included, is counted over TimePerCoins; a
+        // TimePerCoins of zero would divide by zero.
+        AddCoinsPerSec = (_CoinTemp * IsMinus) / TimePerCoins;
         Timer = 0;
     }
     void Display_AddCoins(int coin)

@@ -71,8 +71,7 @@ public class UISkinList : MonoBehaviour
             {
                 // Icon names use the skin name after its first six characters.
                 Handles[u].transform.Find("Image").GetComponent<Image>().sprite = Resources.Load<Sprite>("Skins/Icon/Can_Icon_" + SkinNames[u].Substring(6));
-                // Listeners are added on every Init, so repeated calls add more handlers to the
-                // same button.
+                Handles[u].GetComponent<Button>().onClick.RemoveAllListeners();
                 Handles[u].GetComponent<Button>().onClick.AddListener(() => SelectSkin(CaptureIndex));
             }
             if (u == EquippedSkin)
@@ -80,6 +79,10 @@ public class UISkinList : MonoBehaviour
                 Handles[u].GetComponent<Image>().sprite = Resources.Load<Sprite>("UI/select");
                 ButtonIcon.sprite = Resources.Load<Sprite>("Skins/Icon/Can_Icon_" + SkinNames[u].Substring(6));
                 RocketScript.SetSkin(SkinNames[u]);
+            }
+            else if (Skins[u])
+            {
+                Handles[u].GetComponent<Image>().sprite = Resources.Load<Sprite>("UI/unselect");
             }
         }
         // Content height: for n rows ypos ends at -80 - 160n; adding 60 and negating gives 20 +

@@ -77,6 +77,8 @@ public class JobTests
             game.Run("click Canvas/bReset");
         }
         Assert.Equal(0, Game.Stage().BestScore);
+        game.Run("wait 3");
+        Assert.Equal(GameManager.gameData.Coin.ToString(), Game.Text("Canvas/Coins/tCoin"));
     }
 
     [Fact]
@@ -141,12 +143,15 @@ public class JobTests
         using var game = new Game();
         PlayerPrefs.SetInt("UpgradeCount0", 4);
         PlayerPrefs.SetInt("ArrivedPlanet", 1);
-        PlayerPrefs.SetInt("Coin", 1000);
+        PlayerPrefs.SetInt("Coin", 1250);
         PlayerPrefs.SetInt("PlanetPopulation0", 9);
         PlayerPrefs.SetInt("BestScore0", 99999);
-        game.Menu().Run("click Canvas/bAddFairy");
+        game.Menu();
+        Assert.True(Game.Visible("Canvas/dExplainFairy"));
+        game.Run("click Canvas/dExplainFairy/bClose", "click Canvas/bAddFairy");
         Assert.Equal(2, Game.Stage().LoadedFairies);
-        Assert.Equal(999, GameManager.gameData.Coin);
+        Assert.Equal(1249, GameManager.gameData.Coin);
+        Assert.Contains("[button] Canvas/bUpgrade (not interactable)", game.Screen());
         Assert.Equal("2", Game.Text("Canvas/iLoadedFairies/tLoadedFairiesCount"));
         Assert.Single(Object.FindObjectsOfType<FairySide>());
         game.Fly(9).Run("wait 60");
@@ -154,6 +159,7 @@ public class JobTests
         game.Run("click Canvas/bReset");
         Assert.Equal("20 / HOUR", Game.Text("Canvas/dRankUp/Background/Background/Box/Count"));
         Assert.Equal("HELPER", Game.Text("Canvas/bRank/tRanksName"));
+        Assert.False(Game.Visible("Canvas/dExplainFairy"));
         game.Run("click Canvas/dRankUp/bClose", "click Canvas/bRank");
         Assert.Equal("HELPER", Game.Text("Canvas/sRankList/Background/Background/List/Viewport/Content/RankNo1/tRanksName"));
     }
@@ -190,6 +196,8 @@ public class JobTests
         PlayerPrefs.SetInt("UpgradeCount0", 4);
         PlayerPrefs.SetInt("PlanetPopulation0", 50);
         PlayerPrefs.SetInt("BestScore1", 777);
+        PlayerPrefs.SetString("Skins", "11001");
+        PlayerPrefs.SetInt("EquippedSkin1", 1);
         open.Menu().Run("click Canvas/bChangeStage", "wait 0.5");
         Assert.Equal(1, GameManager.gameData.Stage);
         string screen = open.Screen();
@@ -199,6 +207,13 @@ public class JobTests
         Assert.Contains("[button] Canvas/dWelcomeNextPlanet/bClose", screen);
         Assert.True(Game.Visible("stage/stage02/bg1") || Game.Visible("stage/stage02/bg2"));
         Assert.Equal("Materials/Planet1", Game.Find<MeshRenderer>("NextPlanet/Planet").material.name);
+        open.Run("click Canvas/dWelcomeNextPlanet/bClose", "click Canvas/bSkinList");
+        Assert.Equal(new[] { "Can_T_Cola" }, GameObject.Find("Canvas/sSkinList/Viewport/Content").transform.Cast<Transform>().Where(row => row.GetComponent<Image>().sprite?.name == "UI/select").Select(row => row.name));
+        open.Run("quit");
+        open.Start();
+        open.Menu();
+        Assert.Equal("Materials/Planet1", Game.Find<MeshRenderer>("NextPlanet/Planet").material.name);
+        Assert.False(GameObject.Find("NextPlanet/Planet").transform.GetChild(0).GetChild(0).gameObject.activeSelf);
     }
 
     [Fact]
@@ -216,6 +231,7 @@ public class JobTests
         Assert.Equal("UI/select", Game.Find<Image>("Canvas/sSkinList/Viewport/Content/Can_T_Cola").sprite.name);
         Assert.Equal(1, PlayerPrefs.GetInt("EquippedSkin0"));
         game.Run("click Canvas/sSkinList/Viewport/Content/Can_T_Random");
+        Assert.Equal("UI/select", Game.Find<Image>("Canvas/sSkinList/Viewport/Content/Can_T_Random").sprite.name);
         Assert.Equal(new[] { "Skins/Can_T_Basic", "Skins/Can_T_Cola" }, Object.FindObjectsOfType<RocketPart>().Select(p => p.GetComponent<MeshRenderer>().material.name).Distinct().OrderBy(n => n));
         game.Run("click Canvas/bStart");
         Assert.False(Game.Visible("Canvas/sSkinList"));

@@ -31,11 +31,11 @@ public class RuleTests
     }
 
     [Fact]
-    public void TheFirstCanBurnsTheBottomCansTunedFuseOnceTheRocketIsRebuilt()
+    public void TheFirstCanBurnsTheBottomCansTunedFuseInTheNextRound()
     {
         using var game = new Game().Menu();
         game.Run("click Canvas/bSetting", "click Canvas/dSettingPopup/bModify", "click Modify/bRocketBurning", "type Modify/RocketBurning/f5 3", "click Modify/bClose");
-        game.Run("click Canvas/dSettingPopup/bClose", "click Canvas/bStart", "wait 5", "click Canvas/bReset");
+        game.Run("click Canvas/dSettingPopup/bClose");
         game.Run("click Canvas/bStart", "wait 2.98", "wait 2.5", "tap");
         Assert.Equal("SUPER!", Game.Text("Canvas/iRank/tRank"));
     }

@@ -18,6 +18,7 @@ namespace UnityEngine.Events
         readonly List<UnityAction> listeners = new List<UnityAction>();
 
         public void AddListener(UnityAction call) => listeners.Add(call);
+        public void RemoveAllListeners() => listeners.Clear();
         public void Invoke() => Array.ForEach(listeners.ToArray(), l => l());
     }
 
