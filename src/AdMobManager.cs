@@ -22,6 +22,7 @@ public class AdMobManager : MonoBehaviour
 	private InterstitialAd interstitial;
 	private InterstitialAd interstitialVideo;
 	private RewardBasedVideoAd rewardBasedVideo;
+	private EventHandler<Reward> Rewarded;
 
 	private static bool isNoAD = false;
 
@@ -61,10 +62,19 @@ public class AdMobManager : MonoBehaviour
 
 		rewardBasedVideo = RewardBasedVideoAd.Instance;
 		// A GameObject named GameManager carrying GameManager must exist when Start runs.
-		rewardBasedVideo.OnAdRewarded += global::UnityEngine.GameObject.Find("GameManager").GetComponent<GameManager>().RewardedAD;
+		Rewarded = global::UnityEngine.GameObject.Find("GameManager").GetComponent<GameManager>().RewardedAD;
+		rewardBasedVideo.OnAdRewarded += Rewarded;
 		rewardBasedVideo.OnAdOpening += OpenedRewardBasedVideo;
 
 		LoadRewardBasedVideo();
+	}
+	// RewardBasedVideoAd.Instance outlives a scene reload, so this scene's handlers leave with it.
+	void OnDestroy()
+	{
+		rewardBasedVideo.OnAdRewarded -= Rewarded;
+		rewardBasedVideo.OnAdOpening -= OpenedRewardBasedVideo;
+		rewardBasedVideo.OnAdLoaded -= this.ShowRewardBasedVideo;
+		rewardBasedVideo.OnAdFailedToLoad -= this.ShowRewardBasedVideo;
 	}
 	private AdRequest CreateAdRequest()
 	{

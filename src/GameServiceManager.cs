@@ -28,7 +28,6 @@ public class GameServiceManager : MonoBehaviour {
 			if (success) {
 				Debug.Log ("StartLoad");
                 LoadFromCloud ();
-                GameServiceManager.LoadedGameData = true;
             }
             else
             {
@@ -82,8 +81,9 @@ public class GameServiceManager : MonoBehaviour {
 					
 				}
 			});
+		} else {
+			PlayGamesPlatform.Instance.ShowLeaderboardUI();
 		}
-		PlayGamesPlatform.Instance.ShowLeaderboardUI();
     }
 
     public void ShowAchievementUI()
@@ -99,8 +99,9 @@ public class GameServiceManager : MonoBehaviour {
 				}
 			});
 			
+		} else {
+			Social.ShowAchievementsUI();
 		}
-		Social.ShowAchievementsUI();
     }
 
 
@@ -111,6 +112,8 @@ public class GameServiceManager : MonoBehaviour {
     }
 
     #region Save_Load
+    // realtimeSinceStartup at the last save, so each save adds only the time played since then.
+    static float SavedPlayTime;
     public static void SaveToCloud()
     {
         if (!CheckLogin()) { return; }
@@ -134,7 +137,8 @@ public class GameServiceManager : MonoBehaviour {
             Debug.Log("StartLoadDone");
             //저장 진행
             byte[] data = Encoding.UTF8.GetBytes(JsonUtility.ToJson(GameManager.gameData));
-            SaveGame(game, data, DateTime.Now.TimeOfDay);
+            SaveGame(game, data, game.TotalTimePlayed + TimeSpan.FromSeconds(Time.realtimeSinceStartup - SavedPlayTime));
+            SavedPlayTime = Time.realtimeSinceStartup;
         }
         else
         {
@@ -179,6 +183,7 @@ public class GameServiceManager : MonoBehaviour {
         }
         else
         {
+            GameServiceManager.LoadedGameData = true;
         }
 
     }
@@ -191,7 +196,8 @@ public class GameServiceManager : MonoBehaviour {
 
     static void OnSavedGameDataRead(SavedGameRequestStatus status, byte[] data)
     {
-        if(status == SavedGameRequestStatus.Success)
+        // A saved game that was never written reads as empty, and empty data is no JSON.
+        if(status == SavedGameRequestStatus.Success && data.Length > 0)
         {
             GameManager.UserData newData = JsonUtility.FromJson<GameManager.UserData>(Encoding.UTF8.GetString(data));
             if (newData.SavedTime > GameManager.gameData.SavedTime)

@@ -23,7 +23,9 @@ public class InGameInputField : MonoBehaviour
     }
     public void SetData()
     {
-        IGMV.SetData(gameObject.name, (float)Convert.ToDouble(field.text));
+        double value;
+        if (double.TryParse(field.text, out value))
+            IGMV.SetData(gameObject.name, (float)value);
     }
     public void GetData()
     {

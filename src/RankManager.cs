@@ -47,7 +47,8 @@ public class RankManager : MonoBehaviour
         
         for (int i=0;i < RanksData[stage].Data.Count;i++)
         {
-            // Rows are created from the prefab only when missing and are reused by later calls.
+            // Rows are created from the prefab only when missing and are reused by later calls;
+            // rows past this stage's ranks are hidden.
             if (Handles.Count <= i)
             {
                 var rankTemp = Resources.Load("Prefabs/Ranks") as GameObject;
@@ -58,6 +59,7 @@ public class RankManager : MonoBehaviour
                 Handles.Add(RankTemp);
                 Handles[i].transform.localScale = new Vector3(1f, 1f, 1f);
             }
+            Handles[i].SetActive(true);
 
             if (IsCurrentRank)
             {
@@ -83,14 +85,24 @@ public class RankManager : MonoBehaviour
 
             Handles[i].GetComponent<UIRanks>().Init(i+1, RanksData[stage].Data[i].Name, RanksData[stage].Data[i].FairiesCount, IsCurrentRank);
         }
+        for (int i = RanksData[stage].Data.Count; i < Handles.Count; i++)
+            Handles[i].SetActive(false);
 
-        // When every threshold is met, the player holds the top rank.
+        // When every threshold is met, the player holds the top rank, and its rise shows the popup too.
         if (IsCurrentRank)
         {
             int edge = RanksData[stage].Data.Count;
             bRank.GetComponent<UIRanks>().Init(edge, RanksData[stage].Data[edge-1].Name, RanksData[stage].Data[edge-1].FairiesCount, IsCurrentRank);
 
-            rank[stage] = edge-1;
+            if (rank[stage] < edge - 1)
+            {
+                rank[stage] = edge-1;
+
+                if (rank[stage] > 0)
+                {
+                    dPopup.Init(edge, RanksData[stage].Data[edge - 1].Name, RanksData[stage].Data[edge - 1].CoinPerHour);
+                }
+            }
         }
         _stage = stage;
     }

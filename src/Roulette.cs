@@ -145,8 +145,8 @@ public class Roulette : MonoBehaviour
     {
         if (OnSwipe && GameManager.isInit)
         {
-            // The start position is latched once per touch. OnTouched is cleared on release or
-            // after a swipe fires, so one drag triggers at most one spin.
+            // The start position is latched once per touch. OnTouched is cleared on release, on a
+            // cancelled touch or after a swipe fires, so one drag triggers at most one spin.
             if (Input.touchCount > 0 && !OnTouched)
             {
                 touch = Input.GetTouch(0);
@@ -157,7 +157,7 @@ public class Roulette : MonoBehaviour
             {
                 float distance = 0;
                 touch = Input.GetTouch(0);
-                if (touch.phase == TouchPhase.Ended)
+                if (touch.phase == TouchPhase.Ended || touch.phase == TouchPhase.Canceled)
                 {
                     OnTouched = false;
                     return;
@@ -210,9 +210,9 @@ public class Roulette : MonoBehaviour
     {
         int nowTime = GameManager.GetNowTime();
         int saveTime = 0;
-        // Defaulting to nowTime makes a missing key read as "just spun", which gives a 0 elapsed
-        // time and an inactive wheel.
-        saveTime = PlayerPrefs.GetInt("RouletteTime", nowTime);
+        // A missing key defaults to 0, as in RouletteTimer, so a player who never spun has a free
+        // spin.
+        saveTime = PlayerPrefs.GetInt("RouletteTime", 0);
         if (nowTime - saveTime > FreeTime)
         {
             bActive.SetActive(true);

@@ -101,6 +101,8 @@ public class UICoin : MonoBehaviour
         else
         {
             IsIUpdatingCoins = false;
+            // The label shows the whole balance at once, so nothing stays pending.
+            _CoinTemp = 0;
             IsMinus = -1f;
             UsedDelay = 0;
             Display_Coins(_MyCoin);

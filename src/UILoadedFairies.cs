@@ -41,6 +41,8 @@ public class UILoadedFairies : MonoBehaviour
         {
             return;
         }
+        // Stops a swing still running, so only one moves the element.
+        StopCoroutine(co);
         co = coMoveToUp();
         StartCoroutine(co);
     }

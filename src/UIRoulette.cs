@@ -13,9 +13,8 @@ public class UIRoulette : MonoBehaviour
         int LastTime, NowTime;
         
         NowTime = GameManager.GetNowTime();
-        // With no saved time the default equals now, so the difference is zero and the highlight
-        // stays off.
-        LastTime = PlayerPrefs.GetInt("RouletteTime", NowTime);
+        // With no saved time the default is 0, so a player who never spun sees the highlight.
+        LastTime = PlayerPrefs.GetInt("RouletteTime", 0);
 
 
         

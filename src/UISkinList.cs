@@ -105,10 +105,10 @@ public class UISkinList : MonoBehaviour
 
         RocketScript.SetSkin(SkinNames[Index]);
         ButtonIcon.sprite = Resources.Load<Sprite>("Skins/Icon/Can_Icon_" + SkinNames[Index].Substring(6));
-        Handles[Index].GetComponent<Image>().sprite = Resources.Load<Sprite>("UI/select");
-        // Clears the previous mark after setting the new one, so reselecting the same index still
-        // ends unselected.
+        // Clears the previous mark before setting the new one, so reselecting the same index stays
+        // selected.
         Handles[SelectedSkin].GetComponent<Image>().sprite = Resources.Load<Sprite>("UI/unselect");
+        Handles[Index].GetComponent<Image>().sprite = Resources.Load<Sprite>("UI/select");
 
         // Saves the choice per stage before SelectedSkin is updated.
         GameManager.gameData.Sdata[GameManager.gameData.Stage].EquippedSkin = Index;

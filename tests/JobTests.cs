@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using Assets.SimpleAndroidNotifications;
@@ -162,6 +163,15 @@ public class JobTests
         Assert.False(Game.Visible("Canvas/dExplainFairy"));
         game.Run("click Canvas/dRankUp/bClose", "click Canvas/bRank");
         Assert.Equal("HELPER", Game.Text("Canvas/sRankList/Background/Background/List/Viewport/Content/RankNo1/tRanksName"));
+
+        // The landing that meets the last threshold shows the top rank's popup too.
+        using var king = new Game();
+        PlayerPrefs.SetInt("UpgradeCount0", 4);
+        PlayerPrefs.SetInt("ShowedFairyHelp", 1);
+        PlayerPrefs.SetInt("PlanetPopulation0", 198);
+        PlayerPrefs.SetInt("LoadedFairies0", 2);
+        king.Menu().Fly(9).Run("wait 60", "click Canvas/bReset");
+        Assert.Equal("CANDY KING", Game.Text("Canvas/dRankUp/Background/Background/bRank/tRanksName"));
     }
 
     [Fact]
@@ -271,7 +281,6 @@ public class JobTests
     {
         using var game = new Game();
         PlayerPrefs.SetInt("PlayCount", 6);
-        PlayerPrefs.SetInt("RouletteTime", GameManager.GetNowTime() - 5 * 3600);
         game.Menu();
         Assert.True(Game.Visible("Canvas/bRoulette/Highlight"));
         game.Run("click Canvas/bRoulette", "swipe 100", "wait 4");
@@ -293,9 +302,11 @@ public class JobTests
     [Fact]
     public void RewardAd()
     {
-        using var game = new Game();
-        PlayerPrefs.SetInt("PlayCount0", 2);
-        game.Menu().Run("click Canvas/bStart", "wait 5");
+        // After erase data reloads the scenes, one reward is paid, to the new scene.
+        using var game = new Game().Menu();
+        game.Run("click Canvas/bSetting", "click Canvas/dSettingPopup/bEraseData").Menu();
+        game.Run("click Canvas/bStart", "wait 5", "click Canvas/bReset", "wait 2", "click Canvas/bStart", "wait 5", "click Canvas/bReset", "wait 2");
+        game.Run("click Canvas/bStart", "wait 5");
         int coins = GameManager.gameData.Coin;
         game.Run("click Canvas/bRewardCoin", "wait 0.1");
         Assert.Equal("10 SUGAR RESEIVED!", Game.Text("Canvas/dGetRewardCoins/Background/ContentText"));
@@ -349,9 +360,11 @@ public class JobTests
         using var game = new Game();
         PlayerPrefs.SetInt("Coin", 500);
         game.Menu().Run("quit");
-        string saved = Directory.GetFiles(Path.Combine(game.Data, "cloud")).Single();
+        string saved = Path.Combine(game.Data, "cloud", "SodaPOPSavedFile");
         GameManager.UserData data = JsonUtility.FromJson<GameManager.UserData>(File.ReadAllText(saved));
         Assert.Equal(500, data.Coin);
+        // The played time is the 2.5 s of this run, not the time of day.
+        Assert.InRange(double.Parse(File.ReadAllText(saved + ".played"), CultureInfo.InvariantCulture), 2.5, 3);
 
         // The local data was saved an hour ago: a saved game from two hours ago loses, one from half an hour ago wins.
         data.Coin = 4321;

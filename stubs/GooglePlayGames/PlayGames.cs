@@ -1,8 +1,9 @@
 // Stand-in for Google Play Games services: no server is reached. Sign-in succeeds on a later frame,
 // scores and achievements are kept by id and listed by the two UI calls, and saved games are files
-// in the folder "cloud" of the data folder, which stands for the cloud.
+// in the folder "cloud" of the data folder, which stands for the cloud, each with its played time.
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using GooglePlayGames.BasicApi;
@@ -42,6 +43,7 @@ namespace GooglePlayGames.BasicApi.SavedGame
     public interface ISavedGameMetadata
     {
         string Filename { get; }
+        TimeSpan TotalTimePlayed { get; }
     }
 
     public class SavedGameMetadataUpdate
@@ -140,14 +142,22 @@ namespace GooglePlayGames
         class Metadata : ISavedGameMetadata
         {
             public string Filename { get; set; }
+            public TimeSpan TotalTimePlayed { get; set; }
         }
 
         class SavedGameClient : ISavedGameClient
         {
             static string PathOf(ISavedGameMetadata metadata) => Path.Combine(Application.persistentDataPath, "cloud", metadata.Filename);
 
-            public void OpenWithAutomaticConflictResolution(string filename, DataSource source, ConflictResolutionStrategy resolutionStrategy, Action<SavedGameRequestStatus, ISavedGameMetadata> callback) =>
-                callback(SavedGameRequestStatus.Success, new Metadata { Filename = filename });
+            // The played time of a saved game is kept beside it, in seconds.
+            static string PlayedPathOf(ISavedGameMetadata metadata) => PathOf(metadata) + ".played";
+
+            public void OpenWithAutomaticConflictResolution(string filename, DataSource source, ConflictResolutionStrategy resolutionStrategy, Action<SavedGameRequestStatus, ISavedGameMetadata> callback)
+            {
+                Metadata metadata = new Metadata { Filename = filename };
+                if (File.Exists(PlayedPathOf(metadata))) metadata.TotalTimePlayed = TimeSpan.FromSeconds(double.Parse(File.ReadAllText(PlayedPathOf(metadata)), CultureInfo.InvariantCulture));
+                callback(SavedGameRequestStatus.Success, metadata);
+            }
 
             // A saved game that was never written reads as empty.
             public void ReadBinaryData(ISavedGameMetadata metadata, Action<SavedGameRequestStatus, byte[]> completedCallback) =>
@@ -157,6 +167,7 @@ namespace GooglePlayGames
             {
                 Directory.CreateDirectory(Path.GetDirectoryName(PathOf(metadata)));
                 File.WriteAllBytes(PathOf(metadata), updatedBinaryData);
+                File.WriteAllText(PlayedPathOf(metadata), updateForMetadata.PlayedTime.TotalSeconds.ToString(CultureInfo.InvariantCulture));
                 Debug.Log("[PlayGames] saved game " + metadata.Filename + " written: " + updateForMetadata.Description);
                 callback(SavedGameRequestStatus.Success, metadata);
             }
