@@ -38,10 +38,10 @@ public class FairyFront : MonoBehaviour
     private void Start()
     {
         Scale = Random.Range(RandomScaleMin, RandomScaleMax);
-        base.transform.localScale = new Vector3(Scale, Scale, Scale);
-        RB = base.gameObject.GetComponent<Rigidbody>();
+        transform.localScale = new Vector3(Scale, Scale, Scale);
+        RB = GetComponent<Rigidbody>();
         // Random phase up to pi/2 so fairies spawned together do not bob in step.
-        Timer = Random.Range(0f, 1.5707964f);
+        Timer = Random.Range(0f, Mathf.PI / 2f);
     }
 
     private void Update()
@@ -49,8 +49,8 @@ public class FairyFront : MonoBehaviour
         Timer += Time.deltaTime;
         // Shrinks by up to AniScale once per AniDuration; with 1.5 the scale dips and returns
         // every 1.5 seconds.
-        float num = Mathf.Abs(Mathf.Sin(Mathf.PI * Timer / AniDuration)) * AniScale;
-        base.transform.localScale = new Vector3(Scale - num, Scale - num, Scale - num);
+        float shrink = Mathf.Abs(Mathf.Sin(Mathf.PI * Timer / AniDuration)) * AniScale;
+        transform.localScale = new Vector3(Scale - shrink, Scale - shrink, Scale - shrink);
     }
 
     public void Init(bool PlanetInit)
@@ -89,23 +89,23 @@ public class FairyFront : MonoBehaviour
         Sound.Play();
         Invoke("caddf", 0.05f);
         Invoke("done", 0.9f);
-        GameObject original = (Resources.Load("Prefabs/Chat") as GameObject);
-        GameObject gameObject = Object.Instantiate(original);
-        Vector3 localPosition = gameObject.transform.position;
-        gameObject.name = "Chat";
-        gameObject.transform.parent = base.transform;
-        gameObject.transform.localPosition = localPosition;
+        GameObject original = Resources.Load("Prefabs/Chat") as GameObject;
+        GameObject chat = Instantiate(original);
+        Vector3 localPosition = chat.transform.position;
+        chat.name = "Chat";
+        chat.transform.parent = transform;
+        chat.transform.localPosition = localPosition;
         // Stage 0 uses ChatListStage1, any other stage ChatListStage2; an empty list makes the
         // index call throw.
         if (GameManager.gameData.Stage == 0)
         {
             int index = Random.Range(0, ChatListStage1.Count);
-            gameObject.transform.Find("Text").GetComponent<TextMesh>().text = ChatListStage1[index];
+            chat.transform.Find("Text").GetComponent<TextMesh>().text = ChatListStage1[index];
         }
         else
         {
-            int index2 = Random.Range(0, ChatListStage2.Count);
-            gameObject.transform.Find("Text").GetComponent<TextMesh>().text = ChatListStage2[index2];
+            int index = Random.Range(0, ChatListStage2.Count);
+            chat.transform.Find("Text").GetComponent<TextMesh>().text = ChatListStage2[index];
         }
     }
 
@@ -114,7 +114,7 @@ public class FairyFront : MonoBehaviour
         float power = Random.Range(PowerMin, PowerMax);
         // Degrees are converted to radians here because addfor feeds the angle straight to Sin and
         // Cos.
-        float angle = Random.Range(AngleMin, AngleMax) * (Mathf.PI / 180f);
+        float angle = Random.Range(AngleMin, AngleMax) * Mathf.Deg2Rad;
         addfor(power, angle);
     }
 

@@ -25,9 +25,9 @@ public class FairySide : MonoBehaviour
     private void Start()
     {
         Scale = Random.Range(RandomScaleMin, RandomScaleMax);
-        base.transform.localScale = new Vector3(Scale, Scale, Scale);
+        transform.localScale = new Vector3(Scale, Scale, Scale);
         Timer = 0f;
-        StartX = base.transform.position.x;
+        StartX = transform.position.x;
     }
 
     /// <summary>
@@ -41,14 +41,14 @@ public class FairySide : MonoBehaviour
         {
             Timer += Time.deltaTime * (MultiSpeed - 1f);
         }
-        float num = Mathf.Abs(Mathf.Sin(Mathf.PI * Timer / AniDuration)) * AniScale;
-        base.transform.localScale = new Vector3(Scale - num, Scale - num, Scale - num);
+        float shrink = Mathf.Abs(Mathf.Sin(Mathf.PI * Timer / AniDuration)) * AniScale;
+        transform.localScale = new Vector3(Scale - shrink, Scale - shrink, Scale - shrink);
         // Walks from StartX to x 0 over WalkDuration seconds; z is reset to 0.
-        base.transform.position = new Vector3(Mathf.Lerp(StartX, 0f, Timer / WalkDuration), base.transform.position.y);
+        transform.position = new Vector3(Mathf.Lerp(StartX, 0f, Timer / WalkDuration), transform.position.y);
         // Destroyed once past the end, so Lerp's clamp at 1 holds it at x 0 for at most a frame.
         if (Timer / WalkDuration > 1f)
         {
-            Object.Destroy(base.gameObject);
+            Destroy(gameObject);
         }
     }
 

@@ -23,10 +23,10 @@ public class PlanetAddFairies : MonoBehaviour
 
     private void Start()
     {
-        Planet = base.transform.GetChild(0).gameObject;
+        Planet = transform.GetChild(0).gameObject;
         Ring = Planet.transform.GetChild(0).transform.GetChild(0).gameObject;
-        P1 = (Resources.Load("Materials/Planet1") as Material);
-        P2 = (Resources.Load("Materials/Planet2") as Material);
+        P1 = Resources.Load("Materials/Planet1") as Material;
+        P2 = Resources.Load("Materials/Planet2") as Material;
     }
 
     /// <summary>
@@ -43,11 +43,10 @@ public class PlanetAddFairies : MonoBehaviour
         {
             if (Fairy[i] == null)
             {
-                GameObject original = (Resources.Load("Prefabs/FairyFront") as GameObject);
-                GameObject gameObject = Object.Instantiate(original);
-                gameObject.name = "Fairy" + i;
-                gameObject.transform.parent = base.transform;
-                Fairy[i] = gameObject.gameObject;
+                GameObject original = Resources.Load("Prefabs/FairyFront") as GameObject;
+                Fairy[i] = Instantiate(original);
+                Fairy[i].name = "Fairy" + i;
+                Fairy[i].transform.parent = transform;
                 // New fairies start 16 units above the planet root and use the muted Init.
                 Fairy[i].transform.localPosition = new Vector3(0f, 16f, 0f);
                 Fairy[i].GetComponent<FairyFront>().Init(true);
@@ -58,11 +57,11 @@ public class PlanetAddFairies : MonoBehaviour
             }
         }
         // Hides only slots above the new count, going down from the old Count.
-        for (int num = Count - 1; num >= FairiesCount; num--)
+        for (int i = Count - 1; i >= FairiesCount; i--)
         {
-            if (Fairy[num] != null)
+            if (Fairy[i] != null)
             {
-                Fairy[num].SetActive(false);
+                Fairy[i].SetActive(false);
             }
         }
         Count = FairiesCount;
