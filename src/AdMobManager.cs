@@ -62,7 +62,7 @@ public class AdMobManager : MonoBehaviour
 
 		rewardBasedVideo = RewardBasedVideoAd.Instance;
 		// A GameObject named GameManager carrying GameManager must exist when Start runs.
-		Rewarded = global::UnityEngine.GameObject.Find("GameManager").GetComponent<GameManager>().RewardedAD;
+		Rewarded = GameObject.Find("GameManager").GetComponent<GameManager>().RewardedAD;
 		rewardBasedVideo.OnAdRewarded += Rewarded;
 		rewardBasedVideo.OnAdOpening += OpenedRewardBasedVideo;
 
@@ -107,7 +107,7 @@ public class AdMobManager : MonoBehaviour
 		// With ads off, report a close at once so the game flow waiting on ClosedAD still
 		// continues.
 		if(isNoAD) {
-			global::UnityEngine.GameObject.Find("GameManager").GetComponent<GameManager>().ClosedAD();
+			GameObject.Find("GameManager").GetComponent<GameManager>().ClosedAD();
 			return;
 		}
 
@@ -122,9 +122,9 @@ public class AdMobManager : MonoBehaviour
 		// Called when an ad request has successfully loaded.
 		interstitial.OnAdLoaded += this.ShowInterstitial;
 		// Called when the ad is closed.
-		interstitial.OnAdClosed += global::UnityEngine.GameObject.Find("GameManager").GetComponent<GameManager>().ClosedAD;
+		interstitial.OnAdClosed += GameObject.Find("GameManager").GetComponent<GameManager>().ClosedAD;
 		// Called when an ad request failed to load.
-		interstitial.OnAdFailedToLoad += global::UnityEngine.GameObject.Find("GameManager").GetComponent<GameManager>().ClosedAD;
+		interstitial.OnAdFailedToLoad += GameObject.Find("GameManager").GetComponent<GameManager>().ClosedAD;
 
 		interstitial.LoadAd(CreateAdRequest());
 	}
@@ -203,7 +203,7 @@ public class AdMobManager : MonoBehaviour
 			rewardBasedVideo.Show();
 		} else {
 			print("Reward based video ad is not ready yet");
-			global::UnityEngine.GameObject.Find("GameManager").GetComponent<GameManager>().FailedRewardAD();
+			GameObject.Find("GameManager").GetComponent<GameManager>().FailedRewardAD();
 		}
 		// Detach after one show attempt so a later background load does not pop the ad unprompted.
 		if(!IsLoadedNull) {
@@ -219,7 +219,7 @@ public class AdMobManager : MonoBehaviour
 
 	private void OpenedRewardBasedVideo(object sender, EventArgs args)
 	{
-		global::UnityEngine.GameObject.Find("GameManager").GetComponent<GameManager>().OpenedRewardAD();
+		GameObject.Find("GameManager").GetComponent<GameManager>().OpenedRewardAD();
 	}
 	public bool IsLoadedRewardBasedVideo()
 	{
