@@ -469,7 +469,7 @@ public class GameManager : MonoBehaviour {
 		// Seconds since the epoch as an int. Idle rewards use only differences between two of
 		// these.
 		DateTime EpochTime = DateTime.Now.ToLocalTime();
-		TimeSpan timeSpan = EpochTime - new DateTime(1970, 1, 1, 0, 0, 0, 0).ToLocalTime();;
+		TimeSpan timeSpan = EpochTime - new DateTime(1970, 1, 1, 0, 0, 0, 0).ToLocalTime();
 		int timestamp = (int)timeSpan.TotalSeconds;
 		return timestamp;
 	}

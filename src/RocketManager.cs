@@ -102,9 +102,9 @@ public class RocketManager : MonoBehaviour
             foreach(GameObject EFR in EffectForRanks)
             {
 
-                GameObject z = (GameObject)Instantiate(EFR);
+                GameObject z = Instantiate(EFR);
                 z.transform.parent = Bottom.transform;
-                EffectHandle[i] = z.gameObject.GetComponent<ParticleSystem>();
+                EffectHandle[i] = z.GetComponent<ParticleSystem>();
                 EffectHandle[i].gameObject.transform.localPosition = new Vector3(0.0f, 0.0f, 0.0f);
                 EffectHandle[i].Stop();
                 EffectHandle[i].Clear();
@@ -379,7 +379,7 @@ public class RocketManager : MonoBehaviour
         if (!GM.IsUpgradedRocket())
         {
             GameObject Obj = (GameObject)Resources.Load("Prefabs/Tutor");
-            GameObject CloneObj = (GameObject)Instantiate(Obj);
+            GameObject CloneObj = Instantiate(Obj);
             CloneObj.transform.parent = this.transform;
             Tutor = CloneObj;
         }

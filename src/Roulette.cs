@@ -209,10 +209,9 @@ public class Roulette : MonoBehaviour
     public void CheckTime()
     {
         int nowTime = GameManager.GetNowTime();
-        int saveTime = 0;
         // A missing key defaults to 0, as in RouletteTimer, so a player who never spun has a free
         // spin.
-        saveTime = PlayerPrefs.GetInt("RouletteTime", 0);
+        int saveTime = PlayerPrefs.GetInt("RouletteTime", 0);
         if (nowTime - saveTime > FreeTime)
         {
             bActive.SetActive(true);

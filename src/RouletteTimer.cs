@@ -21,9 +21,8 @@ public class RouletteTimer : MonoBehaviour
         }
 
         int nowTime = GameManager.GetNowTime();
-        int saveTime = 0;
         // A missing key defaults to 0, as in Roulette, and is then written back.
-        saveTime = PlayerPrefs.GetInt("RouletteTime", 0);
+        int saveTime = PlayerPrefs.GetInt("RouletteTime", 0);
         PlayerPrefs.SetInt("RouletteTime", saveTime);
         // Example: if the last spin was 3600 s ago, the countdown is 14400 - 3600 = 10800 s.
         leftTime = Roulette.FreeTime - (nowTime - saveTime);

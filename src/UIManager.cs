@@ -374,9 +374,7 @@ public class UIManager : MonoBehaviour {
 
     public void CloseSkinList()
     {
-        bool tmp = true;
-
-        sSkinList.gameObject.SetActive(!tmp);
+        sSkinList.SetActive(false);
         // SetFairy restores the fairy controls that OpenSkinList hid. GameReady then re-shows the
         // rest of the menu and hides the list again.
         SetFairy();

@@ -54,7 +54,7 @@ public class UISkinList : MonoBehaviour
             if (Handles[u] == null)
             {
                 GameObject Prefab = Resources.Load("Prefabs/" + (Skins[u] ? "Unlocked" : "Locked")) as GameObject;
-                GameObject temp = (GameObject)Instantiate(Prefab);
+                GameObject temp = Instantiate(Prefab);
                 temp.name = SkinNames[u];
                 temp.GetComponent<RectTransform>().SetParent(transform);
                 temp.GetComponent<RectTransform>().localPosition = new Vector3(GetComponent<RectTransform>().rect.width / 2, ypos, 0);

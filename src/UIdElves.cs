@@ -30,8 +30,6 @@ public class UIdElves : MonoBehaviour
         {
             Elves = transform.Find("Background/Background/Count").GetComponent<Text>();
         }
-        int Temp = GM.getFairiesCount();
-        
-        Elves.text = Temp.ToString();
+        Elves.text = GM.getFairiesCount().ToString();
     }
 }
