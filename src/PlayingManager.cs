@@ -21,7 +21,7 @@ public class PlayingManager : MonoBehaviour
     private RocketTop RocketTopScript;
     private RocketManager RocketScript;
     private UIManager UIScript;
-    private GameManager GameSciprt;
+    private GameManager GameScript;
     private Tower TowerScript;
 
     private SoundManager Sound;
@@ -61,7 +61,7 @@ public class PlayingManager : MonoBehaviour
         RocketTopScript = GameObject.Find("RocketTop").GetComponent<RocketTop>();
         RocketScript = GameObject.Find("Rocket").GetComponent<RocketManager>();
         UIScript = GameObject.Find("Canvas").GetComponent<UIManager>();
-        GameSciprt = GameObject.Find("GameManager").GetComponent<GameManager>();
+        GameScript = GameObject.Find("GameManager").GetComponent<GameManager>();
         TowerScript = GameObject.Find("LunchTower").GetComponent<Tower>();
         Smoke = GameObject.Find("Smoke").gameObject;
         Smoke.SetActive(false);
@@ -140,7 +140,7 @@ public class PlayingManager : MonoBehaviour
         RocketScript.Init(UpgradeCount);
         InitProcess();
         LoadedFairies = _LoadedFairies;
-        GameSciprt.LoadFairy(_LoadedFairies, true);
+        GameScript.LoadFairy(_LoadedFairies, true);
     }
 
     public void Init(int UpgradeCount)
@@ -161,13 +161,13 @@ public class PlayingManager : MonoBehaviour
 
         Smoke.SetActive(false);
         LoadedFairies = 1;
-        Stage = GameSciprt.GetStage();
+        Stage = GameScript.GetStage();
         Score = 0;
         TopPosY_Start = RocketTopScript.transform.position.y;
         ReadyToPlay = true;
         UIScript.GameReady();
         InitFairy();
-        RankScript.Init(GameSciprt.GetStage(), GameSciprt.getFairiesCount());
+        RankScript.Init(GameScript.GetStage(), GameScript.getFairiesCount());
 
         StopBestLine();
     }
@@ -225,8 +225,8 @@ public class PlayingManager : MonoBehaviour
         }
 
         // The game is counted as played before the score is stored.
-        GameSciprt.PlayedGame();
-        GameSciprt.SetScore(Score, IsItBoom);
+        GameScript.PlayedGame();
+        GameScript.SetScore(Score, IsItBoom);
 
         UIScript.GameFinished(IsItBoom);
     }
@@ -289,18 +289,18 @@ public class PlayingManager : MonoBehaviour
 
     private void InitFairy()
     {
-        GameSciprt.LoadFairy(LoadedFairies, true);
+        GameScript.LoadFairy(LoadedFairies, true);
     }
 
     public void AddFairy()
     {
         LoadedFairies++;
-        GameSciprt.LoadFairy(LoadedFairies);
+        GameScript.LoadFairy(LoadedFairies);
 
         // The tower shows the extra fairy only from upgrade 4 onward or outside stage 0.
-        if(GameSciprt.getUpgradeCount()>=4 || GameManager.gameData.Stage != 0)
+        if(GameScript.getUpgradeCount()>=4 || GameManager.gameData.Stage != 0)
         {
-            TowerScript.AddFariy();
+            TowerScript.AddFairy();
         }
     }
 
@@ -311,7 +311,7 @@ public class PlayingManager : MonoBehaviour
     {
         if (ToPlanet)
         {
-            GameSciprt.AddFairies(LoadedFairies);
+            GameScript.AddFairies(LoadedFairies);
         }
 
     }

@@ -36,7 +36,7 @@ public class RocketManager : MonoBehaviour
     private float AdditionalTime = 0.0f;// 실제 시뮬레이션 연산에 사용하는 추가 시간//
 
     private bool AmIReady = false;
-    private bool AmILunching = false;
+    private bool AmILaunching = false;
     private bool IsAPartBurning = false;
     private bool IgnoredTap = false;
     private bool ExtraBurning = false;// 보너스 트리거//
@@ -61,7 +61,7 @@ public class RocketManager : MonoBehaviour
     void Start()
     {
         AmIReady = false;
-        AmILunching = false;
+        AmILaunching = false;
         IsAPartBurning = false;
         IgnoredTap = false;
         ExtraBurning = false;
@@ -79,7 +79,7 @@ public class RocketManager : MonoBehaviour
     void Update()
     {
 
-        if (AmILunching) Moving();
+        if (AmILaunching) Moving();
     }
 
     public void Init(int UpgradeCount)
@@ -235,7 +235,7 @@ public class RocketManager : MonoBehaviour
 
     private void Bomb()// 실패했을 때 마지막 이펙트//
     {
-        FinishLunch();
+        FinishLaunch();
         foreach(RocketPart Rpart in Handles)
         {
             if (Rpart.gameObject.activeSelf) Rpart.Bomb();
@@ -254,7 +254,7 @@ public class RocketManager : MonoBehaviour
 
     private void PlayDone()// 끝났을 때//
     {
-        FinishLunch();// 끝나면 이렇게 하자//
+        FinishLaunch();// 끝나면 이렇게 하자//
         // PlayingTimer is set at launch, so this measures launch to finish.
         if (Time.time - PlayingTimer < 10.0f && PartsCount >= 10) GameService.UnlockAchievement("Fast");
         // Speed * Timer is the current velocity under the constant acceleration used in Moving.
@@ -362,14 +362,14 @@ public class RocketManager : MonoBehaviour
         Top.GetComponent<RocketTop>().ApplySkin(GM.SkinName[NowSkin]);
     }
 
-    private void StartLunch()// 첫 타겟을 설정함과 함께, 튜토리얼 처리//
+    private void StartLaunch()// 첫 타겟을 설정함과 함께, 튜토리얼 처리//
     {
         if (!AmIReady) return;
         PlayingTimer = Time.time;
         PerfectZoneCount = 1;
         TargetPart = 0;
         Bottom.SetActive(true);
-        AmILunching = true;
+        AmILaunching = true;
         SetPositionBottom();
         StartPart();
         // Timer is reset after StartPart, so the climb starts from rest at this point.
@@ -417,15 +417,15 @@ public class RocketManager : MonoBehaviour
         // taps alternate between starting and stopping a part.
         if (IgnoredTap) return;
         if (!AmIReady) Init();
-        else if (AmIReady && !AmILunching) StartLunch();
-        else if (AmILunching && !IsAPartBurning) StartPart();
-        else if (AmILunching && IsAPartBurning) FinishPart();
+        else if (AmIReady && !AmILaunching) StartLaunch();
+        else if (AmILaunching && !IsAPartBurning) StartPart();
+        else if (AmILaunching && IsAPartBurning) FinishPart();
     }
 
-    private void FinishLunch()
+    private void FinishLaunch()
     {
         AmIReady = false;
-        AmILunching = false;
+        AmILaunching = false;
         Bottom.SetActive(false);
         // The line is drawn to where the bottom last stood.
         MyLineRen.SetPosition(1, Bottom.transform.position);

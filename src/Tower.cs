@@ -138,7 +138,7 @@ public class Tower : MonoBehaviour
         }
     }
 
-    public void AddFariy()
+    public void AddFairy()
     {
         GameObject go = Resources.Load("Prefabs/FairySide") as GameObject;
         GameObject fSide = Instantiate(go);

@@ -10,8 +10,8 @@ public class UILoadedFairies : MonoBehaviour
     /// Swings the element along a half-ellipse from its starting point up toward the bRank button
     /// and back in x.
     /// </summary>
-    Vector3 InitPostion;
-    Vector3 TargetPostion;
+    Vector3 InitPosition;
+    Vector3 TargetPosition;
     IEnumerator co;
     bool IsItRun;
     RectTransform rect;
@@ -19,10 +19,10 @@ public class UILoadedFairies : MonoBehaviour
     void Start()
     {
         rect = GetComponent<RectTransform>();
-        InitPostion = rect.localPosition;
+        InitPosition = rect.localPosition;
         // Target y is half the gap to bRank, so the vertical travel (1 - cos) reaches twice that,
         // the full gap.
-        TargetPostion = new Vector3(100, (GameObject.Find("Canvas/bRank").GetComponent<RectTransform>().localPosition.y- InitPostion.y)/2, 0);
+        TargetPosition = new Vector3(100, (GameObject.Find("Canvas/bRank").GetComponent<RectTransform>().localPosition.y- InitPosition.y)/2, 0);
         co = coMoveToUp();
         IsItRun = false;
     }
@@ -31,7 +31,7 @@ public class UILoadedFairies : MonoBehaviour
         // Stops whichever animation instance was last assigned to co, then snaps back to the start
         // point.
         StopCoroutine(co);
-        rect.localPosition = InitPostion;
+        rect.localPosition = InitPosition;
     }
     public void MoveToUp()
     {
@@ -64,7 +64,7 @@ public class UILoadedFairies : MonoBehaviour
             // last frame lands exactly there.
             float angle = Mathf.Lerp(0, 180f, Timer / DurationTime);
             
-            rect.localPosition = InitPostion + new Vector3(Mathf.Sin(angle * Mathf.Deg2Rad)*TargetPostion.x * -1, Mathf.Cos(angle * Mathf.Deg2Rad) * TargetPostion.y * -1 + TargetPostion.y, 0);
+            rect.localPosition = InitPosition + new Vector3(Mathf.Sin(angle * Mathf.Deg2Rad)*TargetPosition.x * -1, Mathf.Cos(angle * Mathf.Deg2Rad) * TargetPosition.y * -1 + TargetPosition.y, 0);
 
         } while (Timer < DurationTime);
 

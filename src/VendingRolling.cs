@@ -239,14 +239,14 @@ public class VendingRolling : MonoBehaviour
 
         Sound.RVStartF();
 
-        TorboRolling();
+        TurboRolling();
         _IndexToStop = newIndex;
         // Turbo runs for 1.2 s before the deceleration target is set.
         Invoke("StopRollingAt", 1.2f);
     }
 
 
-    void TorboRolling()
+    void TurboRolling()
     {
         RollingSpeed = RollingSpeedTurbo;
     }
