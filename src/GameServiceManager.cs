@@ -38,13 +38,13 @@ public class GameServiceManager : MonoBehaviour {
 	
     public void ReportScore(int score,int stage)
     {
-        String stbID;
+        String leaderboardID;
         if (stage == 0)
-            stbID = "LEADERBOARD_ID_STAGE_1";
+            leaderboardID = "LEADERBOARD_ID_STAGE_1";
         else
-            stbID = "LEADERBOARD_ID_STAGE_2";
+            leaderboardID = "LEADERBOARD_ID_STAGE_2";
 
-        PlayGamesPlatform.Instance.ReportScore(score, stbID, success =>
+        PlayGamesPlatform.Instance.ReportScore(score, leaderboardID, success =>
         {
             if (success)
             {

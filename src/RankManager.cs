@@ -51,8 +51,8 @@ public class RankManager : MonoBehaviour
             // rows past this stage's ranks are hidden.
             if (Handles.Count <= i)
             {
-                var rankTemp = Resources.Load("Prefabs/Ranks") as GameObject;
-                GameObject RankTemp = Instantiate(rankTemp);
+                var rankPrefab = Resources.Load("Prefabs/Ranks") as GameObject;
+                GameObject RankTemp = Instantiate(rankPrefab);
                 RankTemp.name = "RankNo" + i.ToString();
                 RankTemp.GetComponent<RectTransform>().SetParent(List.transform);
 

@@ -13,7 +13,7 @@ public class SubRoulette : MonoBehaviour
     // About Moving
     private float RPS;
     private RectTransform rect;
-    private Quaternion temp;
+    private Quaternion StoppingFrom;
 
     private float Acceleration; // Acceleration, 가속도 
     private float z; // Position, 위치 
@@ -90,7 +90,7 @@ public class SubRoulette : MonoBehaviour
             timer += Time.deltaTime;
             // Constant-deceleration motion: z = start + (v·t - a·t²/2)·360. Because a =
             // RPS/StoppingDeley, the speed reaches zero exactly at StoppingDeley.
-            z = temp.eulerAngles.z + ((RPS - (Acceleration * timer * 0.5f)) * timer * 360);
+            z = StoppingFrom.eulerAngles.z + ((RPS - (Acceleration * timer * 0.5f)) * timer * 360);
             rect.rotation = Quaternion.Euler(0, 0, z);
         }
         else
@@ -188,7 +188,7 @@ public class SubRoulette : MonoBehaviour
         // The visual starts 180 degrees before the target. Deceleration then adds exactly
         // 0.5·RPS·StoppingDeley revolutions from there.
         rect.rotation = Quaternion.Euler(0, 0, z - 180);
-        temp = rect.rotation;
+        StoppingFrom = rect.rotation;
         theta = z;
     }
 
@@ -230,7 +230,7 @@ public class SubRoulette : MonoBehaviour
         // The deceleration needed to reach zero speed after StoppingDeley seconds.
         Acceleration = RPS / StoppingDeley;
         IsStopping = true;
-        SoundZ = temp.eulerAngles.z;
+        SoundZ = StoppingFrom.eulerAngles.z;
 
     }
 }

@@ -20,9 +20,9 @@ public class UICoin : MonoBehaviour
     private float UsedDelay;
 
     private float Timer;
-    private float IsMinus;
+    private float Sign;
 
-    private bool IsIUpdatingCoins;
+    private bool IsUpdatingCoins;
     private Text tCoin;
     private Text tAddCoin;
 
@@ -31,35 +31,35 @@ public class UICoin : MonoBehaviour
     private void Start()
     {
         Sound = GameObject.Find("SoundManager").GetComponent<SoundManager>();
-        IsIUpdatingCoins = false;
+        IsUpdatingCoins = false;
         tCoin = transform.Find("tCoin").GetComponent<Text>();
         tAddCoin = transform.Find("tAddCoin").GetComponent<Text>();
     }
 
     private void FixedUpdate()
     {
-        if(IsIUpdatingCoins && Timer >= UsedDelay)
+        if(IsUpdatingCoins && Timer >= UsedDelay)
         {
             // Counts the pending amount down by AddCoinsPerSec each fixed step, e.g. +600 coins at
             // 1.5 s gives 400 per second.
             _CoinTemp -= (AddCoinsPerSec * Time.fixedDeltaTime);
             // The remainder changing sign past zero means the animation has overshot, so it is
             // clamped to zero and the final balance shown.
-            if (_CoinTemp * IsMinus < 0)
+            if (_CoinTemp * Sign < 0)
             {
-                IsIUpdatingCoins = false;
+                IsUpdatingCoins = false;
                 _CoinTemp = 0;
                 // With the remainder at zero this shows _MyCoinTemp + _AddCoin, the full new
                 // balance.
                 Display_Coins(_MyCoinTemp + (_AddCoin - (int)_CoinTemp));
-                if(IsMinus == 1)
+                if(Sign == 1)
                 {
                     Display_AddCoins((int)_CoinTemp);
                 }   
                 return;
             }
             Display_Coins(_MyCoinTemp + (_AddCoin - (int)_CoinTemp));
-            if(IsMinus == 1)
+            if(Sign == 1)
             {
                 Display_AddCoins((int)_CoinTemp);
             }
@@ -84,7 +84,7 @@ public class UICoin : MonoBehaviour
     /// </summary>
     public void UpdateCoin(int coin)
     {
-        IsIUpdatingCoins = true;
+        IsUpdatingCoins = true;
         _AddCoin = coin;
         // Adds to any remainder still pending, so a call made mid-animation continues from the
         // leftover amount.
@@ -93,23 +93,23 @@ public class UICoin : MonoBehaviour
         _MyCoin += _AddCoin;
         if (coin > 0)
         {
-            IsMinus = 1f;
+            Sign = 1f;
             tAddCoin.gameObject.SetActive(true);
             Display_AddCoins(_AddCoin);
             UsedDelay = Delay;
         }
         else
         {
-            IsIUpdatingCoins = false;
+            IsUpdatingCoins = false;
             // The label shows the whole balance at once, so nothing stays pending.
             _CoinTemp = 0;
-            IsMinus = -1f;
+            Sign = -1f;
             UsedDelay = 0;
             Display_Coins(_MyCoin);
         }
         // The whole pending amount, any remainder included, is counted over TimePerCoins; a
         // TimePerCoins of zero would divide by zero.
-        AddCoinsPerSec = (_CoinTemp * IsMinus) / TimePerCoins;
+        AddCoinsPerSec = (_CoinTemp * Sign) / TimePerCoins;
         Timer = 0;
     }
     void Display_AddCoins(int coin)
